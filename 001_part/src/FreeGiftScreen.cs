@@ -66,6 +66,7 @@ public class FreeGiftScreen : IScreen
     private void Awake()
     {
         UIEventListener.Get(touchAreaGetGift).onClick += onTouchAreaGetGiftClick;
+        UIEventListener.Get(touchAreaStopAnimation).onClick += (GameObject go) => { StopAnimationAndCollectGift(); };
     }
 
     private void CollectGift()

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CarRenderer : MonoBehaviour
+{
+    [SerializeField] private Material _material = null;
+
+    public Color colorTint
+    {
+        get
+        {
+            return _material.color;
+        }
+        set
+        {
+            _material.color = value;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+public enum PlayerInputEvent
+{
+    None,
+    SpeedUp,
+    SlowDown,
+    MoveLeft,
+    MoveRight,
+}

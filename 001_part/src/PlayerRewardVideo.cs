@@ -1,0 +1,3 @@
+public class PlayerRewardVideo : PlayerGift<PlayerRewardVideo>
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Traffic : MonoBehaviour
+{
+    public bool isPenaltyCar;
+}
