@@ -32,6 +32,11 @@ public static class Program
         EngineHost.Run(0.5f);
         Console.WriteLine("Speed " + car.SpeedInKmH.ToString("F0") + " km/h");
 
+        var opponent = new GameObject("Opponent", typeof(Opponent), typeof(BoxCollider));
+        Console.WriteLine("Opponent appears, siren " + car.siren);
+        car.gameObject.SendMessage("OnCollisionEnter", new Collision(opponent.GetComponent<BoxCollider>(), Vector3.zero));
+        Console.WriteLine("Opponent caught: score " + GamePlay.score + ", donuts " + PlayerProfile.instance.donuts + ", siren " + car.siren);
+
         var traffic = Object.Instantiate(GameScene.Get<Traffic>(TrafficGenerator.instance, "_trafficPrefab"));
         traffic.transform.position = car.transform.position + new Vector3(0, 0, -3);
         car.gameObject.SendMessage("OnCollisionEnter", new Collision(traffic.GetComponent<BoxCollider>(), new Vector3(0, 0, 15),
@@ -41,8 +46,10 @@ public static class Program
         car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
         EngineHost.Frame();
 
-        Console.WriteLine("Score " + GamePlay.score + ", best result: " + GamePlay.isBestResult + ", result screen: "
-            + scene.resultScreen.gameObject.activeSelf + ", score label " + GameScene.Get<UILabel>(scene.resultScreen, "scoreTxt").text);
+        Console.WriteLine("Score " + GamePlay.score + ", best result: " + GamePlay.isBestResult + ", best screen: " + scene.bestScreen.gameObject.activeSelf);
+        GameScene.Click(GameScene.Get<UIButton>(scene.bestScreen, "next"));
+        Console.WriteLine("Result screen: " + scene.resultScreen.gameObject.activeSelf + ", score " + GameScene.Get<UILabel>(scene.resultScreen, "scoreTxt").text
+            + ", top score " + GameScene.Get<UILabel>(GameScene.Get<FormatLabel>(scene.resultScreen, "topScoreTxt"), "_label").text);
     }
 
     private static void Press(KeyCode key)

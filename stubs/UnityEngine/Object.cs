@@ -93,7 +93,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = field.DeclaringType != typeof(MonoBehaviour) && !field.IsNotSerialized
+                    bool serialized = field.DeclaringType != typeof(MonoBehaviour) && !field.IsDefined(typeof(NonSerializedAttribute))
                         && (engineType || field.IsPublic || field.IsDefined(typeof(SerializeField)));
                     if (serialized && field.Name != "_parent" && field.Name != "children")
                     {
