@@ -44,6 +44,7 @@ public class ResultScreenButtonContainer : MonoBehaviour
         {
             button.gameObject.SetActive(false);
         }
+        _minType = ResultScreenButton.ButtonType.BlockBegin;
         _type = ResultScreenButton.ButtonType.BlockBegin;
     }
 
