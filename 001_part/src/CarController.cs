@@ -42,10 +42,6 @@ public class CarController : MonoBehaviour
         position.x += Mathf.Clamp(Road.instance.GetLaneOffset(DesiredLane) - position.x, -step, step);
         transform.position = position;
         // The body reports the speed it is driven at, as the physics engine would.
-        var body = GetComponent<Rigidbody>();
-        if (body)
-        {
-            body.velocity = transform.rotation * new Vector3(0, 0, Speed);
-        }
+        GetComponent<Rigidbody>().velocity = transform.rotation * new Vector3(0, 0, Speed);
     }
 }

@@ -90,13 +90,9 @@ namespace UnityEngine
         None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
-        FreezePositionZ = 8,
         FreezeRotationX = 16,
-        FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
-        FreezeAll = 126
     }
 
     /// <summary>

@@ -42,11 +42,6 @@ namespace UnityEngine
             return name + " (" + GetType().Name + ")";
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate<Object>(original);
-        }
-
         /// <summary>
         /// Copies the whole hierarchy of a GameObject or component at the scene's root; references
         /// inside the copied hierarchy point at the copies.

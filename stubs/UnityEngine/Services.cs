@@ -65,7 +65,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return values.ContainsKey(key) ? (string)values[key] : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void Save() { }
     }
 
     public static class LayerMask
