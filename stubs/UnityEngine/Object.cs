@@ -138,7 +138,7 @@ namespace UnityEngine
             var go = obj as GameObject;
             if (go != null)
             {
-                go.transform.parent = null;
+                go.transform.SetParentQuietly(null);
                 go.Remove();
             }
             else if (obj is Component)
