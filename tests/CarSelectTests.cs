@@ -84,6 +84,7 @@ public class CarSelectTests
         Assert.Equal("1/2", Text("_currentCarIndexTxt"));
         Assert.Equal(new Color(0, 1, 1), scene.library.Cars[1].GetComponentInChildren<CarRenderer>().colorTint);
         Assert.True(Shown(1));
+        Assert.True(scene.library.Cars[0].transform.localPosition.x < scene.library.Cars[1].transform.localPosition.x);
         Assert.True(On("_buyCarButton") && !On("_selectCarButton"));
 
         Scroll(0);

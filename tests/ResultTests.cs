@@ -235,19 +235,25 @@ public class ResultTests
         System.Func<string> state = () => string.Join(",", c.Select(x => F<List<ResultScreenButton>>(x, "_buttons").Where(b => b.gameObject.activeSelf)
             .Select(b => b.type.ToString()).SingleOrDefault() + (On(F<Animator>(x, "_fxAnimator")) ? "*" : ""))) + (On(share) ? " share" : "") + (On(restart) ? " restart" : "");
 
+        System.Action<int> clickSlot = i => GameScene.Click(F<List<ResultScreenButton>>(c[i], "_buttons").Single(b => b.gameObject.activeSelf));
+
         m.ActivateTopButton(true);
         Assert.Equal("EarnVideo*,FreeGiftEnable,RateUs", state());
+        clickSlot(0);
+        Assert.Equal(50, Donuts);
+        Assert.Equal("FreeGiftEnable*,RateUs,", state());
+        PlayerPrefs.SetString("PlayerRewardVideoLastCollect", "2000-01-01T00:00:00Z");
         m.ActivateTopButton(false);
         Assert.Equal(",EarnVideo*,FreeGiftEnable", state());
-        ClickUniversal();
-        Assert.StartsWith(",", state());
+        clickSlot(1);
+        Assert.Equal(",FreeGiftEnable*,RateUs", state());
         PlayerFreeGift.instance.Collect();
         PlayerRateUs.instance.isRated = true;
         m.ActivateTopButton(true);
         Assert.Equal(",, restart", state());
         m.ActivateTopButton(false);
         Assert.Equal(",, share", state());
-        GameScene.Click(scene.Add<ShareButton>("Share"));
+        GameScene.Click(scene.resultScreen.GetComponentInChildren<ShareButton>());
         Assert.Equal(",, restart", state());
     }
 }

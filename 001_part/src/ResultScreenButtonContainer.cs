@@ -10,7 +10,6 @@ public class ResultScreenButtonContainer : MonoBehaviour
     [SerializeField] private List<ResultScreenButton> _buttons = new List<ResultScreenButton>();
     [SerializeField] private Animator _fxAnimator = null;
 
-    private ResultScreenButton.ButtonType _minType;
     private ResultScreenButton.ButtonType _type = ResultScreenButton.ButtonType.BlockBegin;
 
     public bool isClickable
@@ -27,7 +26,6 @@ public class ResultScreenButtonContainer : MonoBehaviour
     /// </summary>
     public ResultScreenButton.ButtonType ActiveHighestPriorityButton(ResultScreenButton.ButtonType minType)
     {
-        _minType = minType;
         var shown = _buttons.Where(button => button.type >= minType && button.type < ResultScreenButton.ButtonType.BlockBegin && button.isEnable)
             .OrderBy(button => button.type).FirstOrDefault();
         foreach (var button in _buttons)
@@ -44,7 +42,6 @@ public class ResultScreenButtonContainer : MonoBehaviour
         {
             button.gameObject.SetActive(false);
         }
-        _minType = ResultScreenButton.ButtonType.BlockBegin;
         _type = ResultScreenButton.ButtonType.BlockBegin;
     }
 
@@ -53,8 +50,11 @@ public class ResultScreenButtonContainer : MonoBehaviour
         _fxAnimator.SetBool("onselect", activate);
     }
 
+    /// <summary>
+    /// A button's type changed: the manager chooses all three slots again from the top.
+    /// </summary>
     public void OnTypeChanged(ResultScreenButton.ButtonType oldType)
     {
-        ActiveHighestPriorityButton(_minType);
+        FindObjectOfType<ResultScreenButtonManager>().OnTypeChanged();
     }
 }

@@ -28,9 +28,11 @@ public class ResultScreenButtonManager : MonoBehaviour
     private bool allContainersInactive;
 
     private bool shareBtnFX;
+    private bool topShown;
 
     public void ActivateTopButton(bool showTop)
     {
+        topShown = showTop;
         ResultScreenButton.ButtonType topButtonMinType = ResultScreenButton.ButtonType.None;
 
         if (showTop)
@@ -68,6 +70,14 @@ public class ResultScreenButtonManager : MonoBehaviour
 
         animatorFXShareButton.SetBool("onselect", shareBtnEnable);
         animatorFXRestartButton.SetBool("onselect", !shareBtnEnable && allContainersInactive);
+    }
+
+    /// <summary>
+    /// Chooses the slots again with the last showTop, after a button's type changed.
+    /// </summary>
+    public void OnTypeChanged()
+    {
+        ActivateTopButton(topShown);
     }
 
     private void OnShareClick() 
