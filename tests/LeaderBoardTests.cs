@@ -212,8 +212,10 @@ public class LeaderBoardTests
         }
     }
 
-    [Fact]
-    public void PlayerMissingFromGlobalTakesFriendsScore()
+    [Theory]
+    [InlineData(true, "Ivan Petrov|?|4")]
+    [InlineData(false, "Ivan Petrov|?|0")]
+    public void PlayerMissingFromGlobalTakesFriendsScore(bool friendsAnswer, string row)
     {
         EngineHost.SetField(B, "leaderBoardType", VkLeaderBoardType.points);
         vk.SetScore(3, "points", 9);
@@ -222,10 +224,12 @@ public class LeaderBoardTests
         ScreenController.instance.SelectScreen<LeaderBoardScreen>();
         EngineHost.Run(1.25f);
         vk.SetScore(1, "points", 4); // between the two answers
+        vk.isConnected = friendsAnswer;
         EngineHost.Run(1f);
 
-        Assert.Equal("Ivan Petrov|?|4", Row());
+        Assert.Equal(row, Row());
         Assert.Equal("1. Oleg Sidorov - 9", List());
+        Assert.False(Popup.activeSelf);
     }
 
     [Fact]

@@ -297,11 +297,14 @@ public class CarSelectScreen : IScreen
         _carNameTxt.text = carsPrefabs[carIndex].Title;
         _currentCarIndexTxt.text = string.Format("{0}/{1}", PlayerProfile.instance.UnlockedCarCount, cars.Count);
 
-        // The scroll sound plays and the price label updates only when the centered car changes
-        // and a SoundManager exists.
-        if (carIndex != _lastCarIndex && SoundManager.instance)
+        // The price label updates only when the centered car changes; the scroll sound plays then
+        // if a SoundManager exists.
+        if (carIndex != _lastCarIndex)
         {
-            SoundManager.instance.PlaySfx2D(SoundEffect.MenuCarScroll, false);
+            if (SoundManager.instance)
+            {
+                SoundManager.instance.PlaySfx2D(SoundEffect.MenuCarScroll, false);
+            }
             _buyCarPriceTxt.text = CarStore.GetCarPrice(carsPrefabs[carIndex]);
         }
 

@@ -220,7 +220,7 @@ public class LeaderBoardScreen : IScreen
         catch (Exception)
         { }
 
-        StartCoroutine(TryJoinVkGroupAsync(groupId));
+        StartCoroutine("TryJoinVkGroupAsync", groupId);
     }
 
     /// <summary>
@@ -443,7 +443,7 @@ public class LeaderBoardScreen : IScreen
                         }
                         catch (Exception)
                         { }
-                        StartCoroutine(LoadAllUserInfo());
+                        StartCoroutine("LoadAllUserInfo");
                     }
                 );
                 yield break;
@@ -464,7 +464,7 @@ public class LeaderBoardScreen : IScreen
                         }
                         catch (Exception)
                         { }
-                        StartCoroutine(LoadAllUserInfo());
+                        StartCoroutine("LoadAllUserInfo");
                     }
                 );
                 yield break;
@@ -530,7 +530,7 @@ public class LeaderBoardScreen : IScreen
                 { }
                 // This starts before the container is activated below; LoadAllUserInfo waits for
                 // it.
-                StartCoroutine(LoadAllUserInfo());
+                StartCoroutine("LoadAllUserInfo");
 
                 leaderboardContainer.SetActive(true);
                 leaderBoardScreenInput.inputAccept = true;

@@ -108,13 +108,14 @@ public class LeaderBoardVkBoard : MonoBehaviour
         bool isHaveCurrentUserPlace = true;
 
         // Not found on the global board: the score is taken from the friends board, but the global
-        // place stays unknown.
+        // place stays unknown. If that load fails too, the profile's top score is shown below.
         if (currentUserStats == null && _isGlobal)
         {
             VkAppLeaderboardLoader friendsScoreLoader = new VkAppLeaderboardLoader();
             yield return friendsScoreLoader.Load(leaderBoardType, false);
 
-            currentUserStats = friendsScoreLoader.UserWithLevelList.FirstOrDefault((user) => { return user.Id == currentUser.id; });
+            if (friendsScoreLoader.UserWithLevelList != null)
+                currentUserStats = friendsScoreLoader.UserWithLevelList.FirstOrDefault((user) => { return user.Id == currentUser.id; });
             isHaveCurrentUserPlace = false;
         }
 

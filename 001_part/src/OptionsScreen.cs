@@ -170,19 +170,20 @@ public class OptionsScreen : IScreen
     }
 
     /// <summary>
-    /// Stops any running load first, so only one coroutine writes the profile UI at a time. If a
-    /// user id is already cached, the container is reshown without a new request.
+    /// Without a cached user id, any running load is stopped first, so only one coroutine writes
+    /// the profile UI at a time. Once the id is cached, the container is reshown without a new
+    /// request, and an avatar download that is still running goes on.
     /// </summary>
     private void VkLoadProfile()
     {
-        if (_loadProfileRoutine != null)
-        {
-            StopCoroutine(_loadProfileRoutine);
-            _loadProfileRoutine = null;
-        }
-
         if (string.IsNullOrEmpty(_loadedVkUserId))
         {
+            if (_loadProfileRoutine != null)
+            {
+                StopCoroutine(_loadProfileRoutine);
+                _loadProfileRoutine = null;
+            }
+
             _loadProfileRoutine = StartCoroutine(LoadProfileAsync());
         }
         else

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour with its coroutines.
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -73,6 +74,20 @@ namespace UnityEngine
             return coroutine;
         }
 
+        /// <summary>
+        /// Starts the iterator method of that name; only such coroutines stop by name.
+        /// </summary>
+        public Coroutine StartCoroutine(string methodName, object value = null)
+        {
+            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var coroutine = StartCoroutine((IEnumerator)method.Invoke(this, value == null ? new object[0] : new[] { value }));
+            if (coroutine != null)
+            {
+                coroutine.methodName = methodName;
+            }
+            return coroutine;
+        }
+
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null)
@@ -82,7 +97,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Stops this behaviour's coroutines whose iterator method has that name.
+        /// Stops this behaviour's coroutines started by that method name.
         /// </summary>
         public void StopCoroutine(string methodName)
         {

@@ -30,15 +30,13 @@ namespace UnityEngine
         private object _waitingOn;
         private int _waitFrame;
         private float _waitUntil;
-        internal readonly string methodName;
+        internal string methodName;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
             _stack.Push(routine);
-            var typeName = routine.GetType().Name;
-            methodName = typeName.StartsWith("<") ? typeName.Substring(1, typeName.IndexOf('>') - 1) : typeName;
         }
 
         internal void Stop()
