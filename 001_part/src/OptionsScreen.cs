@@ -181,7 +181,6 @@ public class OptionsScreen : IScreen
             if (_loadProfileRoutine != null)
             {
                 StopCoroutine(_loadProfileRoutine);
-                _loadProfileRoutine = null;
             }
 
             _loadProfileRoutine = StartCoroutine(LoadProfileAsync());
