@@ -10,7 +10,7 @@ public class BestScreen : IScreen
 		next.onClick.Add(
 			new EventDelegate(
 				() => {
-					SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<ResultScreen>(true);
+					ScreenController.instance.SelectScreen<ResultScreen>(true);
 				}));
 	}
 

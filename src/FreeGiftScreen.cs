@@ -83,7 +83,7 @@ public class FreeGiftScreen : IScreen
     private void onFinishedTween()
     {
         ActivateDonutsRoot(false);
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<ResultScreen>(true);
+        ScreenController.instance.SelectScreen<ResultScreen>(true);
     }
 
     /// <summary>

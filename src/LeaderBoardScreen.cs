@@ -117,7 +117,7 @@ public class LeaderBoardScreen : IScreen
     {
         if (VkApi.VkApiInstance.IsUserLoggedIn)
         {
-            SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<VkFriendsRequestScreen>(true);
+            ScreenController.instance.SelectScreen<VkFriendsRequestScreen>(true);
         }
         else
         {
@@ -283,7 +283,7 @@ public class LeaderBoardScreen : IScreen
     {
         loadingPopup.Hide();
         SetVkButtonsVisible(true);
-        SingletonMonoBehaviour<ScreenController>.instance.ShowBackButon();
+        ScreenController.instance.ShowBackButon();
         SetState(LeaderBordScreenState.ShowLeaderBoards);
     }
 
@@ -501,7 +501,7 @@ public class LeaderBoardScreen : IScreen
                 leaderBoardScreenInput.inputAccept = false;
                 googlePlayButton.gameObject.SetActive(false);
 
-                SingletonMonoBehaviour<ScreenController>.instance.HideBackButton();
+                ScreenController.instance.HideBackButton();
 
                 SetConfirmJoinDialogVisibility(idGroupVkGames, true);
                 _groupIdToConfirmJoin = idGroupVkGames;
@@ -515,7 +515,7 @@ public class LeaderBoardScreen : IScreen
                 leaderBoardScreenInput.inputAccept = false;
                 googlePlayButton.gameObject.SetActive(false);
 
-                SingletonMonoBehaviour<ScreenController>.instance.HideBackButton();
+                ScreenController.instance.HideBackButton();
 
                 SetConfirmJoinDialogVisibility(idOurVkGames, true);
                 _groupIdToConfirmJoin = idOurVkGames;
@@ -538,7 +538,7 @@ public class LeaderBoardScreen : IScreen
 
                 leaderBoardAnimator.SetTrigger(AnimatorLeaderBoardOnTriggerKey);
 
-                SingletonMonoBehaviour<ScreenController>.instance.ShowBackButon();
+                ScreenController.instance.ShowBackButon();
 
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);
@@ -552,7 +552,7 @@ public class LeaderBoardScreen : IScreen
 
                 leaderBoardAnimator.SetTrigger(AnimatorLeaderBoardOffTriggerKey);
 
-                SingletonMonoBehaviour<ScreenController>.instance.ShowBackButon();
+                ScreenController.instance.ShowBackButon();
 
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);

@@ -138,7 +138,7 @@ public class LeaderBoardVkBoard : MonoBehaviour
             userStats.SetStat(
                 string.Format("{0} {1}", currentUser.first_name, currentUser.last_name),
                 -1,
-                SingletonMonoBehaviour<PlayerProfile>.instance.TopScore);
+                PlayerProfile.instance.TopScore);
         }
 
         userStats.gameObject.SetActive(true);
