@@ -545,7 +545,7 @@ public class PlayerCar : MonoBehaviour
         if (_hitsVfxAnimator)
         {
             // dmgPrec is the fraction of HP lost, e.g. 1 - 1/3 = 0.667 with 1 of 3 left.
-            _hitsVfxAnimator.SetFloat("dmgPrec", 1f - (_hp / (float)(int)hp));
+            _hitsVfxAnimator.SetFloat("dmgPrec", 1f - (_hp / (float)hp));
             _hitsVfxAnimator.gameObject.SetActive(!IsDead);
         }
 

@@ -64,14 +64,14 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
         // When showing with withoutFX, only direct children named carrenderer or
         // caroutlinerenderer (case-insensitive) are enabled. Hiding disables every direct child.
         var fxVisibleChild = new List<string>() { "carrenderer", "caroutlinerenderer" };
-        foreach (var carChild in car.transform)
+        foreach (Transform carChild in car.transform)
         {
             var visible = isVisible;
             if (isVisible && withoutFX)
             {
-                visible = fxVisibleChild.Contains(((Transform)carChild).name.ToLower());
+                visible = fxVisibleChild.Contains(carChild.name.ToLower());
             }
-            (((Transform)carChild).gameObject).SetActive(visible);
+            carChild.gameObject.SetActive(visible);
         }
     }
 
@@ -86,7 +86,7 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
             if (playerCarPrefab.name == name)
             {
                 PlayerCar playerCar = Instantiate(playerCarPrefab);
-                playerCar.transform.position = new Vector3(Road.instance.GetLaneOffset((int)Road.laneCount / 2), 0, 0);
+                playerCar.transform.position = new Vector3(Road.instance.GetLaneOffset(Road.laneCount / 2), 0, 0);
                 playerCar.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
                 return playerCar;
             }
