@@ -294,12 +294,12 @@ public class LeaderBoardScreen : IScreen
     {
         if (groupId == idOurVkGames)
         {
-            animatorvkJoinOurGroup.SetBool("IsOn", visibility);
+            animatorvkJoinOurGroup.SetBool(AnimatorVkJoinIsOnTriggerKey, visibility);
         }
 
         if (groupId == idGroupVkGames)
         {
-            animatorvkJoinGamesVkGroup.SetBool("IsOn", visibility);
+            animatorvkJoinGamesVkGroup.SetBool(AnimatorVkJoinIsOnTriggerKey, visibility);
         }
     }
 
