@@ -163,7 +163,7 @@ public class CarSelectScreen : IScreen
         UIEventListener.Get(colliderPopUp).onClick += onColliderPopUpClick;
         // The handler is registered for both click and press, so the popup closes on touch-down
         // without waiting for release.
-        UIEventListener.Get(colliderPopUp).onPress += (GameObject go, bool state)  => { onColliderPopUpClick(go); ;};
+        UIEventListener.Get(colliderPopUp).onPress += (GameObject go, bool state)  => { onColliderPopUpClick(go); };
         colliderPopUp.SetActive(false);
 
         speedIndicator = new Indicator(_speedIndicatorRoot);

@@ -234,9 +234,7 @@ public class InAppStore : MonoBehaviour
 			return null;
 		}
 
-		var priceLokolized = marketItem.MarketPriceAndCurrency;
-
-		return priceLokolized;
+		return marketItem.MarketPriceAndCurrency;
 	}
 
 	/// <summary>
