@@ -52,7 +52,7 @@ namespace TMPro
 
 
         /// <summary>
-        /// The top of the line this character belongs to taking into consideration components Ruby and also over-bounding character such as Q, Ã‡, etc.
+        /// The top of the line this character belongs to taking into consideration components Ruby and also over-bounding character such as Q, Ç, etc.
         /// </summary>
         public float topLine;
 
